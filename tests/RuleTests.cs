@@ -132,7 +132,7 @@ public class RuleTests {
 	}
 
 	[Fact]
-	public void SavedSessionsAreReadBackNewestFirstAfterARestart () {
+	public void ASavedSessionIsReadBackAfterARestart () {
 		Play.Target();
 		Play.Taps("450 200", 6);
 		Play.Run("tap 312 401", "wait 1");

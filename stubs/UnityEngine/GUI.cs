@@ -88,12 +88,11 @@ namespace UnityEngine {
 		}
 
 		static void Push (Rect position, Vector2 scroll) {
+			Rect outer = clip, inner = ToScreen(position);
+			float x = Mathf.Max(outer.x, inner.x), y = Mathf.Max(outer.y, inner.y);
 			offsets.Push(offset);
-			clips.Push(clip);
-			Rect onScreen = ToScreen(position);
-			clip = new Rect(Mathf.Max(clip.x, onScreen.x), Mathf.Max(clip.y, onScreen.y), 0, 0);
-			clip.width = Mathf.Max(0, Mathf.Min(clips.Peek().xMax, onScreen.xMax) - clip.x);
-			clip.height = Mathf.Max(0, Mathf.Min(clips.Peek().yMax, onScreen.yMax) - clip.y);
+			clips.Push(outer);
+			clip = new Rect(x, y, Mathf.Max(0, Mathf.Min(outer.xMax, inner.xMax) - x), Mathf.Max(0, Mathf.Min(outer.yMax, inner.yMax) - y));
 			offset = offset + new Vector2(position.x, position.y) - scroll;
 		}
 

@@ -40,9 +40,6 @@ namespace UnityEngine {
 			if (held.Length > 0) {
 				mouse = Flip(held[0]);
 			}
-			else if (before.Length > 0) {
-				mouse = Flip(before[0]);
-			}
 			wheel = notches;
 			keyUp = keyReleased;
 			keyHeld = (keyHeld || keyPressed) && !keyReleased;
