@@ -66,6 +66,24 @@ public class RuleTests {
 		Assert.Contains("label \"X\" [X Text]", Play.Run("tap 771 240"));
 	}
 
+	// The corrections of an earlier group must not stand in for an invalid one.
+	[Fact]
+	public void AGroupMadeInvalidAfterAResetOrByAnEditIsReportedInvalid () {
+		string invalid = "label \"Your shot group creates an invalid calculation.  Please see your Weapons instructor.\"";
+		Play.Target();
+		Play.Taps("450 200", 6);
+		Play.Run("tap 144 366", "tap 144 108");
+		Play.Taps("300 240", 3);
+		Play.Taps("500 240", 3);
+		Assert.Contains(invalid, Play.Taps("400 400", 3));
+
+		Play.Target();
+		Play.Taps("370 240", 3);
+		Play.Taps("440 240", 3);
+		Play.Taps("405 240", 3);
+		Assert.Contains(invalid, Play.Run("tap 35 168", "drag 400 240 400 450", "tap 35 168"));
+	}
+
 	[Fact]
 	public void AFlyerIsDrawnApartAndLeftOutOfTheCorrections () {
 		Play.Target();

@@ -508,6 +508,7 @@ public class zeroingTarget : MonoBehaviour {
                         } else {
                             directions = new Directions((int)Mathf.Abs(xavg), xdir, (int)Mathf.Abs(yavg), ydir, false, false);
                             persistence.thisSession.addRound(directions);
+                            popUpInfo.directions = directions;
                             sideBar.directions[(roundCounter - firstCalc) / 3] = directions;
                             popUpInfo.popUpStatus = true;
                         }

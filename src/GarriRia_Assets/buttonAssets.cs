@@ -118,6 +118,7 @@ public class buttonAssets : MonoBehaviour {
 							
 							else {
 								zeroingTarget.directions = new Directions((int)Mathf.Abs(zeroingTarget.xavg), zeroingTarget.xdir, (int)Mathf.Abs(zeroingTarget.yavg), zeroingTarget.ydir, false, false);
+								popUpInfo.directions = zeroingTarget.directions;
 								sideBar.directions[(zeroingTarget.roundCounter - zeroingTarget.firstCalc)/3] = zeroingTarget.directions;
 								popUpInfo.popUpStatus = true;
 							}
@@ -242,6 +243,7 @@ public class buttonAssets : MonoBehaviour {
 						
 						else {
 							zeroingTarget.directions = new Directions((int)Mathf.Abs(zeroingTarget.xavg), zeroingTarget.xdir, (int)Mathf.Abs(zeroingTarget.yavg), zeroingTarget.ydir, false, false);
+							popUpInfo.directions = zeroingTarget.directions;
 							sideBar.directions[(zeroingTarget.roundCounter - zeroingTarget.firstCalc)/3] = zeroingTarget.directions;
 							popUpInfo.popUpStatus = true;
 						}
