@@ -106,7 +106,10 @@ public class JobTests {
 		Play.Target(true);
 		Assert.Contains("texture ZeroTargetTexture[1] -99.99991,-119.999886 999.99976x599.9999", Play.Run("wheel 400 240 5"));
 		Assert.Contains("texture ZeroTargetTexture[1] -199.99982,-119.999886 999.9998x599.9999", Play.Run("drag 400 240 300 200"));
-		Assert.Contains("texture ZeroTargetTexture[1] 0,0 800x480", Play.Run("wheel 400 240 -5"));
+		string unzoomed = Play.Run("wheel 400 240 -5");
+		Assert.Contains("texture ZeroTargetTexture[1] 0,0 800x480", unzoomed);
+		Assert.Equal(0, Play.Count(unzoomed, "[Bullet]"));
+		Assert.Contains("button \"\" [Bullet] 436,186 28x28", Play.Run("tap 450 200"));
 	}
 
 	[Fact]
