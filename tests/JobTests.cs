@@ -40,7 +40,7 @@ public class JobTests {
 	[Fact]
 	public void Job04_TutorialHasNinePagesForwardBackAndClose () {
 		Play.Start();
-		Play.Run("tap 183 324", "tap 634 412", "tap 634 412", "tap 562 384", "wait 1");
+		Play.Run(Play.ToM16Target);
 		Assert.Contains("texture tutorial[0] ", Play.Run("tap 304 240"));
 		for (int page = 1; page < 9; page++) {
 			Assert.Contains("texture tutorial[" + page + "] ", Play.Run("tap 715 410"));

@@ -39,10 +39,14 @@ static class Play {
 		return screen;
 	}
 
+	// From weapon select to the target of an M16 with iron sights, the instructions showing.
+	public static readonly string[] ToM16Target = { "tap 183 324", "tap 634 412", "tap 634 412", "tap 562 384", "wait 1" };
+
 	// An M16 with iron sights on the target, the instructions closed.
 	public static string Target (bool desktop = false) {
 		Start(desktop);
-		return Run("tap 183 324", "tap 634 412", "tap 634 412", "tap 562 384", "wait 1", "tap 144 108");
+		Run(ToM16Target);
+		return Run("tap 144 108");
 	}
 
 	public static string Taps (string point, int count) {

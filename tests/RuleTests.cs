@@ -135,7 +135,8 @@ public class RuleTests {
 		Play.Taps("450 200", 6);
 		Play.Run("tap 562 401");
 		Assert.StartsWith("level weaponSelect\n", Play.Run("wait 1"));
-		Play.Run("tap 183 324", "tap 634 412", "tap 634 412", "tap 562 384", "wait 1", "tap 35 445");
+		Play.Run(Play.ToM16Target);
+		Play.Run("tap 35 445");
 		Assert.StartsWith("level weaponSelect\n", Play.Run("wait 1"));
 		Assert.Equal(" \n", Play.History);
 	}
@@ -145,7 +146,7 @@ public class RuleTests {
 		Play.Target();
 		Play.Run("back", "back");
 		Assert.StartsWith("level weaponSelect\n", Play.Run("wait 1"));
-		Play.Run("tap 183 324", "tap 634 412", "tap 634 412", "tap 562 384", "wait 1");
+		Play.Run(Play.ToM16Target);
 		Assert.DoesNotContain("[Pause Resume Button]", Play.Run("tap 144 108"));
 	}
 
