@@ -1,5 +1,5 @@
 // The host's part, which Unity and the scene files do for the real app: builds the three scenes,
-// runs the frames, turns typed commands into input and prints the screen (see ENGINE.md).
+// runs the frames, turns typed commands into input and prints the screen.
 using System;
 using System.Globalization;
 using System.IO;

@@ -115,13 +115,20 @@ public class RuleTests {
 
 	[Fact]
 	public void TheSawAsksTheSideAndEitherSideOpensTheTarget () {
-		foreach (string side in new[] { "tap 228 384", "tap 395 384" }) {
+		// Right, then Left, which is then zeroed.
+		foreach (string side in new[] { "tap 395 384", "tap 228 384" }) {
 			Play.Start();
 			Assert.Contains("label \"Which side are you zeroing with?\"", Play.Run("tap 515 329", "tap 634 412", "tap 634 412", "tap 562 384"));
 			Assert.DoesNotContain("Which side", Play.Run("back"));
 			Play.Run("tap 634 412", "tap 562 384", side);
-			Assert.Contains("texture ZeroTargetTexture[5] 0,0 800x480", Play.Run("wait 1"));
+			string opening = Play.Run("wait 1");
+			Assert.Contains("texture ZeroTargetTexture[5] 0,0 800x480", opening);
+			Assert.Contains(opening.Split('\n'), line => line.StartsWith("label \"To mechanically zero your m249 SAW:") && line.Contains("[Intro Text]"));
 		}
+		Play.Run("tap 144 108");
+		string zeroed = Play.Taps("286 345", 6);
+		Assert.Contains("label \"You have zeroed your weapon.\" [Intro Text]", zeroed);
+		Assert.DoesNotContain("To mechanically zero", zeroed);
 	}
 
 	[Fact]

@@ -592,7 +592,7 @@ public class zeroingTarget : MonoBehaviour {
             }
             if (persistence.imageIndex == 0) {
                 GUI.Label(instructionTextRect, instructions[showInstr - 1], persistence.zeroSkin.GetStyle("Intro Text"));
-            } else if (persistence.imageIndex == 3 && !justZeroed) {
+            } else if (persistence.imageIndex == 3 && showInstr == 1) {
                 GUI.Label(instructionFullTextRect, instructions[3], persistence.zeroSkin.GetStyle("Intro Text"));
             } else if (showInstr == 2) {
                 GUI.Label(instructionTextRect, "" + instructions[showInstr], persistence.zeroSkin.GetStyle("Intro Text"));

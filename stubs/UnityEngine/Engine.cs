@@ -1,5 +1,5 @@
 // Stands in for the Unity engine: the frame loop that a host drives. The host registers each level's
-// builder, loads the first level and runs frames with the input it was given; see ENGINE.md.
+// builder, loads the first level and runs frames with the input it was given.
 using System;
 using System.Collections;
 using System.Collections.Generic;
