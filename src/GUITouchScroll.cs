@@ -40,7 +40,7 @@ public class GUITouchScroll : MonoBehaviour
                 float frameVelocity = Mathf.Lerp(scrollVelocity, 0, t);
                 weaponselect.scrollPos.y += frameVelocity * Time.deltaTime;
 
-                if(t >= inertiaDuration)
+                if(t >= 1.0f)
                     scrollVelocity = 0.0f;
             }
         }

@@ -87,17 +87,19 @@ public class JobTests {
 		string open = Play.Run("tap 771 240");
 		Assert.Contains("label \"6\" [History Text]", open);
 		Assert.Contains("label \"2\" [History Text]", open);
-		string closed = Play.Run("tap 658 404");
+		// With the corrections hidden, the close button's part over the target plots no shot.
+		string closed = Play.Run("tap 35 83", "tap 635 404");
 		Assert.DoesNotContain("[History Text]", closed);
 		Assert.Contains("[History Open]", closed);
+		Assert.Equal(6, Play.Count(closed, "[Bullet]"));
 	}
 
 	[Fact]
 	public void Job08_PinchZoomsAndSlidePansOnAndroid () {
 		Play.Target();
-		Assert.Contains("texture ZeroTargetTexture[1] -188.23529,-112.94119 1333.3335x800", Play.Run("pinch 400 240 100 200"));
+		Assert.Contains("texture ZeroTargetTexture[1] -266.6667,-160.00003 1333.3335x800", Play.Run("pinch 400 240 100 200"));
 		string panned = Play.Run("drag 400 240 300 200");
-		Assert.Contains("texture ZeroTargetTexture[1] -288.2353,-152.9412 1333.3335x800", panned);
+		Assert.Contains("texture ZeroTargetTexture[1] -366.6667,-200.00003 1333.3334x800", panned);
 		Assert.Equal(0, Play.Count(panned, "[Bullet]"));
 	}
 

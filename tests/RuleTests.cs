@@ -92,6 +92,12 @@ public class RuleTests {
 		Assert.Contains("button \"\" [BulletFlyer] 436,336 28x28", screen);
 		Assert.Equal(5, Play.Count(screen, "[Bullet]"));
 		Assert.Contains("label \"Turn Front Sight Post 2 times in the counter-clockwise direction.\"", screen);
+
+		// A later group with a flyer, its other two shots left of centre.
+		Play.Target();
+		Play.Taps("350 240", 6);
+		Play.Run("tap 35 83", "tap 350 240", "tap 350 240");
+		Assert.Contains("label \"Turn Windage Knob 6 clicks in the clockwise direction.\"", Play.Run("tap 450 240"));
 	}
 
 	[Fact]

@@ -348,8 +348,8 @@ public class zeroingTarget : MonoBehaviour {
                                     float scaleTemp = Mathf.Clamp(tScaleOrig - distDelta / 150, 1, 3);
                                     tScale = new Vector3(scaleTemp, scaleTemp, 1);
 
-                                    xcenter = ((fingerDownPosition[0].x - tOffset.x) / tScale.x + (fingerDownPosition[1].x - tOffset.x) / tScale.x) * 0.5f;
-                                    ycenter = ((Screen.height - fingerDownPosition[0].y - tOffset.y) / tScale.y + (Screen.height - fingerDownPosition[1].y - tOffset.y) / tScale.y) * 0.5f;
+                                    xcenter = ((fingerDownPosition[0].x - tOffset.x) / tScaleOrig + (fingerDownPosition[1].x - tOffset.x) / tScaleOrig) * 0.5f;
+                                    ycenter = ((Screen.height - fingerDownPosition[0].y - tOffset.y) / tScaleOrig + (Screen.height - fingerDownPosition[1].y - tOffset.y) / tScaleOrig) * 0.5f;
 
                                     float xChange = Mathf.Clamp(-xcenter * tScale.x + Screen.width * 0.5f, -Screen.width * (tScale.x - 1), 0);
                                     float yChange = Mathf.Clamp(-ycenter * tScale.y + Screen.height * 0.5f, -Screen.height * (tScale.x - 1), 0);
@@ -411,7 +411,7 @@ public class zeroingTarget : MonoBehaviour {
                 tOffsetOrig = tOffset;
             }
             if (Input.GetMouseButton(0) && state != ControlState.EditingBullet) {
-                if (Mathf.Abs(mouseDownPos.magnitude - Input.mousePosition.magnitude) > 10) {
+                if ((new Vector2(Input.mousePosition.x, Input.mousePosition.y) - mouseDownPos).magnitude > 10) {
                     isSwiping = true;
                 }
                 if (isSwiping) {
@@ -746,9 +746,9 @@ public class zeroingTarget : MonoBehaviour {
                 }
             } else {
                 if (Mathf.Abs(xavg % 1) > (double)0.5) {
-                    xavg = 2 * Mathf.Floor(xavg);
+                    xavg = Mathf.Floor(xavg);
                 } else {
-                    xavg = 2 * Mathf.Ceil(xavg);
+                    xavg = Mathf.Ceil(xavg);
                 }
             }
 
@@ -1055,7 +1055,7 @@ public class zeroingTarget : MonoBehaviour {
         if (flyerC == 0) {
             return new Vector2((b1.drawX + b2.drawX + b3.drawX) / 3, (b1.drawY + b2.drawY + b3.drawY) / 3);
         } else {
-            return new Vector2((b1.drawX + b2.drawX - 2) / 2, (b1.drawY + b2.drawY - 2) / 2);
+            return new Vector2((b1.drawX + b2.drawX) / 2, (b1.drawY + b2.drawY) / 2);
         }
     }
 

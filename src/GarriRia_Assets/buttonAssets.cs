@@ -120,6 +120,7 @@ public class buttonAssets : MonoBehaviour {
 								zeroingTarget.directions = new Directions((int)Mathf.Abs(zeroingTarget.xavg), zeroingTarget.xdir, (int)Mathf.Abs(zeroingTarget.yavg), zeroingTarget.ydir, false, false);
 								popUpInfo.directions = zeroingTarget.directions;
 								sideBar.directions[(zeroingTarget.roundCounter - zeroingTarget.firstCalc)/3] = zeroingTarget.directions;
+								CalculateStatus = "open";
 								popUpInfo.popUpStatus = true;
 							}
 						}
@@ -245,6 +246,7 @@ public class buttonAssets : MonoBehaviour {
 							zeroingTarget.directions = new Directions((int)Mathf.Abs(zeroingTarget.xavg), zeroingTarget.xdir, (int)Mathf.Abs(zeroingTarget.yavg), zeroingTarget.ydir, false, false);
 							popUpInfo.directions = zeroingTarget.directions;
 							sideBar.directions[(zeroingTarget.roundCounter - zeroingTarget.firstCalc)/3] = zeroingTarget.directions;
+							CalculateStatus = "open";
 							popUpInfo.popUpStatus = true;
 						}
 					}

@@ -61,7 +61,7 @@ public class sideBar : MonoBehaviour {
 		historyGroupRect= new Rect(persistence.swidth - 172, (persistence.sheight - 388)*.5f, 225, 396);
 		historyBGRect = new Rect(61, 0, 181, 396);  //make it fit with new dimensions.
 		historyCloseButtonRect = new Rect(0, 336, 61,44);
-		absoluteCloseRect = new Rect(historyGroupRect.x , persistence.sheight - historyGroupRect.x - historyCloseButtonRect.x - historyCloseButtonRect.height, 61,44 );
+		absoluteCloseRect = new Rect(historyGroupRect.x , persistence.sheight - historyGroupRect.y - historyCloseButtonRect.y - historyCloseButtonRect.height, 61,44 );
 			windageArrowRect = new Rect(25, 0, 32, 16);
 			elevationArrowRect = new Rect(25, 22.5f, 32, 16);
 			windageTextRect = new Rect(41, 0, 64, 22.5f);
