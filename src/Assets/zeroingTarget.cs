@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 using System.Collections;
 
@@ -691,13 +690,13 @@ public class zeroingTarget : MonoBehaviour {
             }
 
             if (xavg > 0) {
-                if (xavg % 1 > (double)0.5) {
+                if (xavg % 1 > 0.5) {
                     xavg = Mathf.Ceil(xavg);
                 } else {
                     xavg = Mathf.Floor(xavg);
                 }
             } else {
-                if (Mathf.Abs(xavg % 1) > (double)0.5) {
+                if (Mathf.Abs(xavg % 1) > 0.5) {
                     xavg = Mathf.Floor(xavg);
                 } else {
                     xavg = Mathf.Ceil(xavg);
@@ -715,13 +714,13 @@ public class zeroingTarget : MonoBehaviour {
             }
 
             if (yavg > 0) {
-                if (yavg % 1 > (double)0.5) {
+                if (yavg % 1 > 0.5) {
                     yavg = Mathf.Ceil(yavg);
                 } else {
                     yavg = Mathf.Floor(yavg);
                 }
             } else {
-                if (Mathf.Abs(yavg % 1) > (double)0.5) {
+                if (Mathf.Abs(yavg % 1) > 0.5) {
                     yavg = Mathf.Floor(yavg);
                 } else {
                     yavg = Mathf.Ceil(yavg);
@@ -739,13 +738,13 @@ public class zeroingTarget : MonoBehaviour {
             }
 
             if (xavg > 0) {
-                if (xavg % 1 > (double)0.5) {
+                if (xavg % 1 > 0.5) {
                     xavg = Mathf.Ceil(xavg);
                 } else {
                     xavg = Mathf.Floor(xavg);
                 }
             } else {
-                if (Mathf.Abs(xavg % 1) > (double)0.5) {
+                if (Mathf.Abs(xavg % 1) > 0.5) {
                     xavg = Mathf.Floor(xavg);
                 } else {
                     xavg = Mathf.Ceil(xavg);
@@ -763,13 +762,13 @@ public class zeroingTarget : MonoBehaviour {
             }
 
             if (yavg > 0) {
-                if (yavg % 1 > (double)0.5) {
+                if (yavg % 1 > 0.5) {
                     yavg = Mathf.Ceil(yavg);
                 } else {
                     yavg = Mathf.Floor(yavg);
                 }
             } else {
-                if (Mathf.Abs(yavg % 1) > (double)0.5) {
+                if (Mathf.Abs(yavg % 1) > 0.5) {
                     yavg = Mathf.Floor(yavg);
                 } else {
                     yavg = Mathf.Ceil(yavg);
@@ -820,13 +819,13 @@ public class zeroingTarget : MonoBehaviour {
         }
 
         if (xavg > 0) {
-            if (xavg % 1 > (double)0.5) {
+            if (xavg % 1 > 0.5) {
                 xavg = Mathf.Ceil(xavg);
             } else {
                 xavg = Mathf.Floor(xavg);
             }
         } else {
-            if (Mathf.Abs(xavg % 1) > (double)0.5) {
+            if (Mathf.Abs(xavg % 1) > 0.5) {
                 xavg = Mathf.Floor(xavg);
             } else {
                 xavg = Mathf.Ceil(xavg);
@@ -844,13 +843,13 @@ public class zeroingTarget : MonoBehaviour {
         }
 
         if (yavg > 0) {
-            if (yavg % 1 > (double)0.5) {
+            if (yavg % 1 > 0.5) {
                 yavg = Mathf.Ceil(yavg);
             } else {
                 yavg = Mathf.Floor(yavg);
             }
         } else {
-            if (Mathf.Abs(yavg % 1) > (double)0.5) {
+            if (Mathf.Abs(yavg % 1) > 0.5) {
                 yavg = Mathf.Floor(yavg);
             } else {
                 yavg = Mathf.Ceil(yavg);
@@ -890,13 +889,13 @@ public class zeroingTarget : MonoBehaviour {
         }
 
         if (xavg > 0) {
-            if (xavg % 1 > (double)0.5) {
+            if (xavg % 1 > 0.5) {
                 xavg = Mathf.Ceil(xavg);
             } else {
                 xavg = Mathf.Floor(xavg);
             }
         } else {
-            if (Mathf.Abs(xavg % 1) > (double)0.5) {
+            if (Mathf.Abs(xavg % 1) > 0.5) {
                 xavg = Mathf.Floor(xavg);
             } else {
                 xavg = Mathf.Ceil(xavg);
@@ -914,13 +913,13 @@ public class zeroingTarget : MonoBehaviour {
         }
 
         if (yavg > 0) {
-            if (yavg % 1 > (double)0.5) {
+            if (yavg % 1 > 0.5) {
                 yavg = Mathf.Ceil(yavg);
             } else {
                 yavg = Mathf.Floor(yavg);
             }
         } else {
-            if (Mathf.Abs(yavg % 1) > (double)0.5) {
+            if (Mathf.Abs(yavg % 1) > 0.5) {
                 yavg = Mathf.Floor(yavg);
             } else {
                 yavg = Mathf.Ceil(yavg);
@@ -969,11 +968,11 @@ public class zeroingTarget : MonoBehaviour {
         bool closecalc = true;
         
         if (flyerC == 0) {
-            xMax = Mathf.Max(new float[]{b1.drawX, b2.drawX, b3.drawX});
-            xMin = Mathf.Min(new float[] { b1.drawX, b2.drawX, b3.drawX });
+            xMax = Mathf.Max(b1.drawX, b2.drawX, b3.drawX);
+            xMin = Mathf.Min(b1.drawX, b2.drawX, b3.drawX);
 
-            yMax = Mathf.Max(new float[]{b1.drawY, b2.drawY, b3.drawY});
-            yMin = Mathf.Min(new float[] { b1.drawY, b2.drawY, b3.drawY });
+            yMax = Mathf.Max(b1.drawY, b2.drawY, b3.drawY);
+            yMin = Mathf.Min(b1.drawY, b2.drawY, b3.drawY);
             
             if (Mathf.Abs(xMax - xMin) > gridw[persistence.weaponSelected] * 3.5) {
                 closecalc = false;
