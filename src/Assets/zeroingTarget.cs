@@ -451,9 +451,7 @@ public class zeroingTarget : MonoBehaviour {
     private void placeNewBullet(float inputX, float inputY) {
         StartCoroutine(lockclicks((roundCounter + 1) % 3));
         if (roundCounter < 24) {
-            float x = inputX;
-            float y = inputY;
-            strikes[roundCounter] = new Bullet(x, y);
+            strikes[roundCounter] = new Bullet(inputX, inputY);
             roundCounter++;
             
             if (roundCounter % 3 == 0) {
