@@ -520,8 +520,8 @@ public class zeroingTarget : MonoBehaviour {
                     popUpInfo.popUpStatus = true;
                 }
                 
-                int tempC = (roundCounter - 1) / 3;
-                shotGroups[tempC] = new ShotGroup(tempC);
+                int groupNum = (roundCounter - 1) / 3;
+                shotGroups[groupNum] = new ShotGroup(groupNum);
                 moveCircle();
             }
         }
@@ -654,7 +654,7 @@ public class zeroingTarget : MonoBehaviour {
 
     public Directions getAvg(int rc) {
         int flyerC = 0;
-        bool flyerc = true;
+        bool valid = true;
         bool closecalc = true;
         
         Bullet b1 = new Bullet();
@@ -775,7 +775,7 @@ public class zeroingTarget : MonoBehaviour {
         } else {
             xavg = 0;
             yavg = 0;
-            flyerc = false;
+            valid = false;
         }
 
         if (xavg < 0) {
@@ -800,11 +800,11 @@ public class zeroingTarget : MonoBehaviour {
             closecalc = false;
         }
 
-        return new Directions((int)Mathf.Abs(xavg), xdir, (int)Mathf.Abs(yavg), ydir, flyerc, closecalc);
+        return new Directions((int)Mathf.Abs(xavg), xdir, (int)Mathf.Abs(yavg), ydir, valid, closecalc);
     }
 
     public Directions getAvg(Vector2 v1, Vector2 v2) {
-        bool flyerc = true;
+        bool valid = true;
 
         if (persistence.imageIndex == 0) {
             xavg = 3 * ((v1.x + v2.x - 2 * xorig) / (gridw[persistence.weaponSelected] * 2));
@@ -870,11 +870,11 @@ public class zeroingTarget : MonoBehaviour {
             ydir = "no";
         }
 
-        return new Directions((int)Mathf.Abs(xavg), xdir, (int)Mathf.Abs(yavg), ydir, flyerc, false);
+        return new Directions((int)Mathf.Abs(xavg), xdir, (int)Mathf.Abs(yavg), ydir, valid, false);
     }
 
     public Directions getAvg(Vector2 v1, Vector2 v2, Vector2 v3) {
-        bool flyerc = true;
+        bool valid = true;
 
         if (persistence.imageIndex == 0) {
             xavg = 3 * ((v1.x + v2.x + v3.x - 3 * xorig) / (gridw[persistence.weaponSelected] * 3));
@@ -940,7 +940,7 @@ public class zeroingTarget : MonoBehaviour {
             ydir = "no";
         }
 
-        return new Directions((int)Mathf.Abs(xavg), xdir, (int)Mathf.Abs(yavg), ydir, flyerc, false);
+        return new Directions((int)Mathf.Abs(xavg), xdir, (int)Mathf.Abs(yavg), ydir, valid, false);
     }
 
     private void moveCircle() {
