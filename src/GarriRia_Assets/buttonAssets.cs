@@ -101,10 +101,10 @@ public class buttonAssets : MonoBehaviour {
 						
 						else if(zeroingTarget.roundCounter == 9) {
 							if(zeroingTarget.closeSet(zeroingTarget.roundCounter)) {
-								Vector2 one2 = zeroingTarget.getTriangulation(3);
-								Vector2 two2 = zeroingTarget.getTriangulation(6);
+								Vector2 one = zeroingTarget.getTriangulation(3);
+								Vector2 two = zeroingTarget.getTriangulation(6);
 								Vector2 three = zeroingTarget.getTriangulation(9);
-								zeroingTarget.directions = zeroingTarget.getAvg(one2,two2,three);
+								zeroingTarget.directions = zeroingTarget.getAvg(one,two,three);
 								
 								if(zeroingTarget.directions.windageNum == 0 && zeroingTarget.directions.frontSightNum == 0 && zeroingTarget.directions.valid && zeroingTarget.justZeroed) {
 									zeroingTarget.showInstr = 2;
@@ -153,20 +153,20 @@ public class buttonAssets : MonoBehaviour {
 					
 					float avgEditX = 0;
 					float avgEditY = 0;
-					int flyerBuffer = 0;
+					int nonFlyers = 0;
 					
 					for(int i=zeroingTarget.roundCounter-3; i<zeroingTarget.roundCounter;i++) {
 						zeroingTarget.strikes[i].editmode = true;
 						if(!zeroingTarget.strikes[i].flyer) {
 							avgEditX += zeroingTarget.strikes[i].drawX;
 							avgEditY += zeroingTarget.strikes[i].drawY;
-							flyerBuffer++;
+							nonFlyers++;
 						}
 					}
 					
-					if(flyerBuffer > 1) {
-						avgEditX /= flyerBuffer;
-						avgEditY /= flyerBuffer;
+					if(nonFlyers > 1) {
+						avgEditX /= nonFlyers;
+						avgEditY /= nonFlyers;
 						avgEditX = Mathf.Clamp(-avgEditX + (Screen.width*.5f - avgEditX),-650f,-200f);
 						avgEditY = Mathf.Clamp(-avgEditY + (Screen.height*.5f - avgEditY),-Screen.height,0);
 						zeroingTarget.tScale = new Vector3(2f,2f,1f);
@@ -227,10 +227,10 @@ public class buttonAssets : MonoBehaviour {
 					
 					else if(zeroingTarget.roundCounter == 9) {
 						if(zeroingTarget.closeSet(zeroingTarget.roundCounter)) {
-							Vector2 one2 = zeroingTarget.getTriangulation(3);
-							Vector2 two2 = zeroingTarget.getTriangulation(6);
+							Vector2 one = zeroingTarget.getTriangulation(3);
+							Vector2 two = zeroingTarget.getTriangulation(6);
 							Vector2 three = zeroingTarget.getTriangulation(9);
-							zeroingTarget.directions = zeroingTarget.getAvg(one2,two2,three);
+							zeroingTarget.directions = zeroingTarget.getAvg(one,two,three);
 							
 							if(zeroingTarget.directions.windageNum == 0 && zeroingTarget.directions.frontSightNum == 0 && zeroingTarget.directions.valid && zeroingTarget.justZeroed) {
 								zeroingTarget.showInstr = 2;
