@@ -14,38 +14,38 @@ public class XMLParser {
 		ArrayList sessions = new ArrayList();
 		Session session;
 		
-		string temp = "";
+		string sessionString = "";
 		
 			
 		aXMLString = RemoveXMLHeaderTag(aXMLString);
 						
 		while(aXMLString.IndexOf("</session>") > 0)
 		{						
-			temp = RemoveOuterTag(aXMLString, "session");						
+			sessionString = RemoveOuterTag(aXMLString, "session");						
 		
-			string sDate = RemoveOuterTag(temp, "date").Trim();
-			int sSystem = int.Parse(RemoveOuterTag(temp, "system").Trim());
-			int sAttachment = int.Parse(RemoveOuterTag(temp, "attachment").Trim());
-			int sRounds = int.Parse(RemoveOuterTag(temp, "rounds").Trim());
+			string sDate = RemoveOuterTag(sessionString, "date").Trim();
+			int sSystem = int.Parse(RemoveOuterTag(sessionString, "system").Trim());
+			int sAttachment = int.Parse(RemoveOuterTag(sessionString, "attachment").Trim());
+			int sRounds = int.Parse(RemoveOuterTag(sessionString, "rounds").Trim());
 
 			
 			int[] sWindage = new int[sRounds];
 			int[] sElevation = new int[sRounds];
 			bool[] sValid = new bool[sRounds];
-			string temp1;
+			string roundString;
 
 						
 			for(int i=0; i < sRounds; i++)
 			{
-				temp1 = RemoveOuterTag(temp, "round");
+				roundString = RemoveOuterTag(sessionString, "round");
 				if(i < sRounds-1)
 				{
-					temp = temp.Substring(temp.IndexOf("</round>") + 8);
+					sessionString = sessionString.Substring(sessionString.IndexOf("</round>") + 8);
 				}
 
-				sWindage[i] = int.Parse(RemoveOuterTag(temp1, "windage").Trim());
-				sElevation[i] = int.Parse(RemoveOuterTag(temp1, "elevation").Trim());
-				if(RemoveOuterTag(temp1, "valid").Trim() == "1")
+				sWindage[i] = int.Parse(RemoveOuterTag(roundString, "windage").Trim());
+				sElevation[i] = int.Parse(RemoveOuterTag(roundString, "elevation").Trim());
+				if(RemoveOuterTag(roundString, "valid").Trim() == "1")
 				{
 					sValid[i] = true;
 				}
