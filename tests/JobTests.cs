@@ -2,13 +2,13 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-// One test a job of JOBS.md, driven as a user drives the example.
+// One test for each thing the app offers its user, driven as a user drives the example.
 public class JobTests {
 	const string Windage6 = "label \"Turn Windage Knob 6 clicks in the counter-clockwise direction.\"";
 	const string FrontSight2 = "label \"Turn Front Sight Post 2 times in the counter-clockwise direction.\"";
 
 	[Fact]
-	public void Job01_StartMakesTheHistoryAndOpensWeaponSelect () {
+	public void StartMakesTheHistoryAndOpensWeaponSelect () {
 		string screen = Play.Start();
 		Assert.StartsWith("level weaponSelect\n", screen);
 		Assert.Contains("button \"\" [M16 Select] 167,185 32x278", screen);
@@ -18,7 +18,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void Job02_ChooseAWeaponWithBackOrConfirm () {
+	public void ChooseAWeaponWithBackOrConfirm () {
 		Play.Start();
 		Assert.Contains("label \"Choose M16?\"", Play.Run("tap 183 324"));
 		Assert.DoesNotContain("Choose M16?", Play.Run("tap 166 412"));
@@ -28,7 +28,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void Job03_ConfirmedSightsLoadTheTarget () {
+	public void ConfirmedSightsLoadTheTarget () {
 		Play.Start();
 		string loading = Play.Run("tap 183 324", "tap 634 412", "tap 634 412", "tap 562 384");
 		Assert.Contains("texture loadingBar[", loading);
@@ -38,7 +38,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void Job04_TutorialHasNinePagesForwardBackAndClose () {
+	public void TutorialHasNinePagesForwardBackAndClose () {
 		Play.Start();
 		Play.Run(Play.ToM16Target);
 		Assert.Contains("texture tutorial[0] ", Play.Run("tap 304 240"));
@@ -54,7 +54,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void Job05_TwoGroupsGiveWindageClicksAndFrontSightTurns () {
+	public void TwoGroupsGiveWindageClicksAndFrontSightTurns () {
 		Play.Target();
 		Assert.DoesNotContain("Turn Windage", Play.Taps("450 200", 3));
 		string screen = Play.Taps("450 200", 3);
@@ -65,7 +65,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void Job06_CalcHidesAndShowsEditMovesShotsUndoRemovesOne () {
+	public void CalcHidesAndShowsEditMovesShotsUndoRemovesOne () {
 		Play.Target();
 		Play.Taps("450 200", 6);
 		Assert.DoesNotContain("Turn Windage", Play.Run("tap 35 83"));
@@ -81,7 +81,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void Job07_HistorySideBarShowsEachGroupsCorrections () {
+	public void HistorySideBarShowsEachGroupsCorrections () {
 		Play.Target();
 		Play.Taps("450 200", 6);
 		string open = Play.Run("tap 771 240");
@@ -95,7 +95,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void Job08_PinchZoomsAndSlidePansOnAndroid () {
+	public void PinchZoomsAndSlidePansOnAndroid () {
 		Play.Target();
 		Assert.Contains("texture ZeroTargetTexture[1] -266.6667,-160.00003 1333.3335x800", Play.Run("pinch 400 240 100 200"));
 		string panned = Play.Run("drag 400 240 300 200");
@@ -104,7 +104,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void Job08_WheelZoomsAndDragPansOnDesktop () {
+	public void WheelZoomsAndDragPansOnDesktop () {
 		Play.Target(true);
 		Assert.Contains("texture ZeroTargetTexture[1] -99.99991,-119.999886 999.99976x599.9999", Play.Run("wheel 400 240 5"));
 		Assert.Contains("texture ZeroTargetTexture[1] -199.99982,-119.999886 999.9998x599.9999", Play.Run("drag 400 240 300 200"));
@@ -115,7 +115,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void Job09_PauseThenResumeResetOrQuit () {
+	public void PauseThenResumeResetOrQuit () {
 		Play.Target();
 		Assert.Contains("[Pause Resume Button]", Play.Run("back"));
 		string resumed = Play.Run("tap 562 140", "tap 450 200");
@@ -130,7 +130,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void Job10_SaveAppendsTheSessionToHistory () {
+	public void SaveAppendsTheSessionToHistory () {
 		Play.Target();
 		Play.Taps("450 200", 6);
 		Play.Run("tap 312 401");
@@ -139,7 +139,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void Job11_RecordsListPastSessionsAndShowTheirClicks () {
+	public void RecordsListPastSessionsAndShowTheirClicks () {
 		Play.Start(false, " \n<session>\n<date>01/02/2026 10:00</date>\n<system>1</system>\n<attachment>0</attachment>\n<rounds>1</rounds>\n"
 			+ "<round>\n<windage>6</windage>\n<elevation>-2</elevation>\n<valid>1</valid>\n</round>\n</session>\n");
 		Assert.Contains("button \"M16 with Iron Sights\\n01/02/2026 10:00\" [Record Style 0] 193.5,84 215x38", Play.Run("tap 738 178"));
@@ -150,7 +150,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void Job12_BackClosesDialogsStepsBackAndQuits () {
+	public void BackClosesDialogsStepsBackAndQuits () {
 		Play.Start();
 		Play.Run("tap 183 324", "tap 634 412", "tap 634 412");
 		string screen = Play.Run("back");
